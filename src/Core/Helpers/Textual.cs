@@ -35,7 +35,7 @@ namespace Eco.Welbeto.Helpers
         {
             if(logType == Log.LogType.Error)
                 Console.ForegroundColor = ConsoleColor.Red;
-            Console.WriteLine("[WelbetoToolbox]: " + message);
+            WriteLine(true, message, false);
             Console.ResetColor();
             if(log)
                 Log.LogMe(new string[] { message }, logType);
