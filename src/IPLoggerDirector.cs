@@ -19,9 +19,8 @@ namespace Eco.Welbeto.Loggers
             // process before any file is touched.
             IPLoggerHelper.CoreCorrectVersion(new Version(1, 0, 1));
 
-            // LoadConfig returns null if reading fails, and Config then stays null for all the
-            // static callers.
-            Config = LoadConfig();
+            // LoadConfig returns null if reading fails; the module then runs on the defaults.
+            Config = LoadConfig() ?? new IPLoggerConfig();
 
             if(!File.Exists(IPLoggerConfig.configFullNamePath))
             {

@@ -77,6 +77,12 @@ namespace Tests
             Start();
             Assert.False(IPLoggerDirector.Config.IPLoggerEnabled);
             Assert.DoesNotContain("writes to", console.ToString());
+
+            File.WriteAllText(IPLoggerConfig.configFullNamePath, "{ \"IPLoggerEnabled\": tru");
+            UserManager.Reset();
+            Start();
+            Assert.Contains("Unable to load data from IPLogger.json.", console.ToString());
+            Assert.True(IPLoggerDirector.Config.IPLoggerEnabled);
         }
 
         [Fact]
