@@ -167,15 +167,15 @@ namespace Eco.Welbeto.Loggers
                         
 
 
-                    string cInfo1 = Textual.LocalizeStr("There are users:");
-                    string cInfo2 = Textual.LocalizeStr("who are sharing same IP.");
-                    string cInfo3 = Textual.LocalizeStr("Use /ip-list for details.");
+                    string usersIntro = Textual.LocalizeStr("There are users:");
+                    string sharingNote = Textual.LocalizeStr("who are sharing same IP.");
+                    string detailsHint = Textual.LocalizeStr("Use /ip-list for details.");
 
                     var adminUsers = UserManager.Admins.ToList();
 
-                    var sendMsg = cInfo1 +
+                    var sendMsg = usersIntro +
                         string.Join(", ", list) +
-                        " " + cInfo2 + $"<br>" + cInfo3;
+                        " " + sharingNote + "<br>" + detailsHint;
                     
 
                     foreach (var user in adminUsers)
