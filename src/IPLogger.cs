@@ -16,16 +16,16 @@ namespace Eco.Welbeto.Loggers
         /// Does nothing while the logger is disabled. A login needs a connected client to read the
         /// IP from; a logout needs only a name.
         /// </summary>
-        public static void LogIP(User currentLoggingUser, IPLoggerConfig.LogEventType eventId)
+        public static void LogIP(User currentLoggingUser, IPLoggerConfig.LogEventType logEvent)
         {
             if(!IPLoggerDirector.Config.IPLoggerEnabled)
                 return;
 
-            switch(eventId) {
+            switch(logEvent) {
                 case IPLoggerConfig.LogEventType.Login:
                     if(currentLoggingUser == null || currentLoggingUser.Client == null)
                     {
-                        Errors.ErrorConsoleUserDataMissing(eventId);
+                        Errors.ErrorConsoleUserDataMissing(logEvent);
                         return;
                     }
                     break;
@@ -36,7 +36,7 @@ namespace Eco.Welbeto.Loggers
                         return;
                     if(currentLoggingUser == null || currentLoggingUser.Name == null)
                     {
-                        Errors.ErrorConsoleUserDataMissing(eventId);
+                        Errors.ErrorConsoleUserDataMissing(logEvent);
                         return;
                     }
                     break;
@@ -44,7 +44,7 @@ namespace Eco.Welbeto.Loggers
 
             // Only logMessageIp gets the switch value; slgId and steamId stay unassigned until
             // they are set to "none" below.
-            string slgId, steamId, logMessageIp = eventId switch
+            string slgId, steamId, logMessageIp = logEvent switch
             {
                 IPLoggerConfig.LogEventType.Login => Player.ExtractIp(currentLoggingUser),
                 IPLoggerConfig.LogEventType.Logout => "disconnecting",
@@ -59,7 +59,7 @@ namespace Eco.Welbeto.Loggers
             try {
                 // A failure in console or log reporting is caught here, so the per-player files
                 // are still written.
-                IPLoggerHelper.ReportDestination(IPLoggerDirector.Config, eventId, currentLoggingUser, logMessageIp);
+                IPLoggerHelper.ReportDestination(IPLoggerDirector.Config, logEvent, currentLoggingUser, logMessageIp);
             }
 
             catch(Exception ex)
@@ -94,13 +94,13 @@ namespace Eco.Welbeto.Loggers
                         // The widths line the columns up in the text file. A field longer than its
                         // width is not cut and pushes the later columns to the right.
                         sw.WriteLine(string.Format("{0,-14}{1,-12}{2,-10}{3,-16}{4,-22}{5,-14}{6,-14}{7,-14}", "Date", "Hour", "Event", "IP Address", "SteamID", "slg ID", "Server ID", "Character Name"));
-                        sw.WriteLine(string.Format("{0,-14:d}{1,-12:T}{2,-10}{3,-16}{4,-22}{5,-14}{6,-14}{7,-14}", currentTime, currentTime, eventId.ToString(), logMessageIp, steamId, slgId, serverUserId, currentLoggingUser.Name));
+                        sw.WriteLine(string.Format("{0,-14:d}{1,-12:T}{2,-10}{3,-16}{4,-22}{5,-14}{6,-14}{7,-14}", currentTime, currentTime, logEvent.ToString(), logMessageIp, steamId, slgId, serverUserId, currentLoggingUser.Name));
                     }
                     Textual.WriteLine("Creating IP Log history file for user " + currentLoggingUser.Name);
                 }
                 else {
                     using(StreamWriter sw = new StreamWriter(filePathName, true)) {
-                        sw.WriteLine(string.Format("{0,-14:d}{1,-12:T}{2,-10}{3,-16}{4,-22}{5,-14}{6,-14}{7,-14}", currentTime, currentTime, eventId.ToString(), logMessageIp, steamId, slgId, serverUserId, currentLoggingUser.Name));
+                        sw.WriteLine(string.Format("{0,-14:d}{1,-12:T}{2,-10}{3,-16}{4,-22}{5,-14}{6,-14}{7,-14}", currentTime, currentTime, logEvent.ToString(), logMessageIp, steamId, slgId, serverUserId, currentLoggingUser.Name));
                     }
                 }
 
@@ -111,13 +111,13 @@ namespace Eco.Welbeto.Loggers
                             sw.WriteLine("Date,Hour,Event,IP Address,SteamID,slg ID,Server ID,Character Name");
                             // Fields are not quoted, so a comma in a name or id would shift the
                             // CSV columns.
-                            sw.WriteLine(currentTime.ToString("d") + "," + currentTime.ToString("T") + "," + eventId.ToString() + "," + logMessageIp + "," + steamId + ","
+                            sw.WriteLine(currentTime.ToString("d") + "," + currentTime.ToString("T") + "," + logEvent.ToString() + "," + logMessageIp + "," + steamId + ","
                                             + slgId + "," + serverUserId + "," + currentLoggingUser.Name);
                         }
                     }
                     else {
                         using(StreamWriter sw = new StreamWriter(csvFilePathName, true)) {
-                            sw.WriteLine(currentTime.ToString("d") + "," + currentTime.ToString("T") + "," + eventId.ToString() + "," + logMessageIp + "," + steamId + ","
+                            sw.WriteLine(currentTime.ToString("d") + "," + currentTime.ToString("T") + "," + logEvent.ToString() + "," + logMessageIp + "," + steamId + ","
                                             + slgId + "," + serverUserId + "," + currentLoggingUser.Name);
                         }
                     }

@@ -13,9 +13,9 @@ namespace Eco.Welbeto.Loggers
     {
         static readonly Logger logger = LogManager.GetLogger("WelbetoToolbox - IPLogger");
 
-        public static void ReportDestination(IPLoggerConfig config, IPLoggerConfig.LogEventType eventId, User user, string ip)
+        public static void ReportDestination(IPLoggerConfig config, IPLoggerConfig.LogEventType logEvent, User user, string ip)
         {
-            string actionDescription = ActionDesc(user, eventId, ip);
+            string actionDescription = ActionDesc(user, logEvent, ip);
             // Both outputs on uses the default WriteLine. Console-only and log-only each use their
             // own call. With both off, nothing is reported.
             if(config.ReportInConsole && config.ReportInGameLog) {
@@ -34,10 +34,10 @@ namespace Eco.Welbeto.Loggers
         }
 
 
-        public static string ActionDesc(User loggingUser, IPLoggerConfig.LogEventType eventId, string ip)
+        public static string ActionDesc(User loggingUser, IPLoggerConfig.LogEventType logEvent, string ip)
         {
             // The IP appears only in the login text; the logout text carries just the name.
-            var message = eventId switch
+            var message = logEvent switch
             {
                 IPLoggerConfig.LogEventType.Login => loggingUser.Name + " has logged in with IP " + ip,
                 IPLoggerConfig.LogEventType.Logout => loggingUser.Name + " has logged out.",
