@@ -37,14 +37,12 @@ namespace Eco.Welbeto.Loggers
         public static string ActionDesc(User loggingUser, IPLoggerConfig.LogEventType logEvent, string ip)
         {
             // The IP appears only in the login text; the logout text carries just the name.
-            var message = logEvent switch
+            return logEvent switch
             {
                 IPLoggerConfig.LogEventType.Login => loggingUser.Name + " has logged in with IP " + ip,
                 IPLoggerConfig.LogEventType.Logout => loggingUser.Name + " has logged out.",
                 _ => ""
             };
-
-            return message;
         }
 
         public static void CoreCorrectVersion(Version requiredVersion)
